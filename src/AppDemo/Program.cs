@@ -48,9 +48,9 @@ namespace AppDemo
             while (true)
             {
                 var lst = configuration.GetChildren();
-                var jsonConten = JsonConvert.SerializeObject(lst, settings);
+                var jsonContent = JsonConvert.SerializeObject(lst, settings);
                 Console.WriteLine($"当前配置：");
-                Console.WriteLine(jsonConten);
+                Console.WriteLine(jsonContent);
                 Console.WriteLine("---------------------------------------------------------------------");
                 Console.WriteLine();
 
