@@ -49,7 +49,7 @@ namespace AppDemo
             {
                 var lst = configuration.GetChildren();
                 var jsonContent = JsonConvert.SerializeObject(lst, settings);
-                Console.WriteLine($"当前配置：");
+                Console.WriteLine("当前配置：");
                 Console.WriteLine(jsonContent);
                 Console.WriteLine("---------------------------------------------------------------------");
                 Console.WriteLine();
